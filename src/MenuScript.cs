@@ -54,12 +54,15 @@ public class MenuScript : MonoBehaviour
 
 
 	public void SetTouchControl(){
+		PlayerPrefsX.SetBool("isTouchControl", true);
 	}
 	
 	public void SetTiltControl(){
+		PlayerPrefsX.SetBool("isTouchControl", false);
 	}
 
 	public void SetPushNotification(bool isPush){
+		PlayerPrefsX.SetBool("enabledPushNotification", isPush);
 	}
 
 

@@ -1,0 +1,4 @@
+namespace CyneVik {
+
+    public enum CarCustomizationPartTypes { Front, Hood, Rear, Side, Spoiler, Body };
+}
