@@ -34,6 +34,7 @@ public static class Host {
         Engine.Reset();
         SceneManager.LoadScene("Menu");
         Engine.Frame();
+        Engine.Frame();
         Out.WriteLine("scene Menu");
     }
 
