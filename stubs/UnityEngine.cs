@@ -98,16 +98,9 @@ namespace UnityEngine {
             return activeInHierarchy ? components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray() : new T[0];
         }
 
-        /// <summary>An active object by name, or by a path from a root such as "Canvas/Button".</summary>
+        /// <summary>An active object by name.</summary>
         public static GameObject Find(string name) {
-            string[] parts = name.Split('/');
-            foreach (GameObject g in Engine.objects.ToArray()) {
-                if (g.destroyed || !g.activeInHierarchy) continue;
-                if (parts.Length == 1 ? g.name == name : g.transform.parent == null && g.name == parts[0] && g.transform.Find(string.Join("/", parts.Skip(1))) is Transform t && t.gameObject.activeInHierarchy) {
-                    return parts.Length == 1 ? g : g.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
-                }
-            }
-            return null;
+            return Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
         }
     }
 
