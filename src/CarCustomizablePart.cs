@@ -29,7 +29,7 @@ public class CarCustomizablePart {
         locked = true;
 
         if (defaultGameObject != null) {
-            upgradedGameObject.SetActive(false);
+            defaultGameObject.SetActive(true);
         }
 
         if (upgradedGameObject != null) {

@@ -302,6 +302,11 @@ public class GameplayScript : MonoBehaviour {
 
                     PopupManager.Instance.OpenPausePopup();
                 } else if (currentState == GameState.REBIRTH) {
+                    // Rebirth revives the player and starts the countdown again, which death
+                    // cancelled.
+                    playerAlive = true;
+                    CancelInvoke();
+                    InvokeRepeating("CountdownTimer", 1.00f, 1.00f);
                     PausePlayerSound();
                     ToggleVisibleHUD(false);
                 } else {
@@ -319,7 +324,7 @@ public class GameplayScript : MonoBehaviour {
     // When player are killed by trafic
     public void DeathAction() {
 
-        // playerAlive makes this run only once. It is also reached from the level bounds check on
+        // playerAlive makes this run once a life. It is also reached from the level bounds check on
         // every physics step.
         if (playerAlive) {
             playerAlive = false;

@@ -18,7 +18,7 @@ public class GarageManager : MonoBehaviour {
 	private void Update() {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            Transition.LoadLevel("Menu", 0.5f, new Color(87f, 217f, 228f, 255f));
+            Transition.LoadLevel("Menu", 0.5f, new Color(87f / 255f, 217f / 255f, 228f / 255f, 1f));
         }
     }
 }

@@ -30,7 +30,7 @@ public class Utils : MonoBehaviour
 					}
 			}
 
-			pos /= (parentObject.transform.childCount - countWithoutRenderComponents);
+			pos /= Math.Max(1, parentObject.transform.childCount - countWithoutRenderComponents);
 
 			Bounds bounds = new Bounds(pos, Vector3.zero);
 			foreach (Transform child in parentObject.transform)
@@ -83,7 +83,7 @@ public class Utils : MonoBehaviour
 	public static void Shuffle(GameObject[] deck){
 		for (int i = 0; i < deck.Length; i++) {
 			GameObject temp = deck[i];
-			int randomIndex = UnityEngine.Random.Range(0, deck.Length);
+			int randomIndex = UnityEngine.Random.Range(i, deck.Length);
 			deck[i] = deck[randomIndex];
 			deck[randomIndex] = temp;
 		}

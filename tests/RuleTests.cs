@@ -3,7 +3,7 @@ using UnityEngine;
 using CyneVik.GameConstructor;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on: wallet, level flags, drive states, combo and cancel.</summary>
+/// <summary>The rules that the jobs rest on: wallet, level flags, drive states, combo, cancel and reset.</summary>
 public class RuleTests : GameTest {
 
     [Fact]
@@ -26,7 +26,7 @@ public class RuleTests : GameTest {
     }
 
     [Fact]
-    public void DeathComesAfterOneAndAHalfSecondsAndRunsOnce() {
+    public void DeathComesAfterOneAndAHalfSecondsAndRunsOnceALife() {
         Run("load Level1", "wait 0.1");
         GameplayScript game = GameplayScript.Instance;
         game.ChangeState(GameState.DEATH);
@@ -37,6 +37,13 @@ public class RuleTests : GameTest {
         game.DeathAction();
         Run("wait 0.02");
         Assert.Single(Find("Canvas").GetComponentsInChildren<Popup>());
+        game.ChangeState(GameState.REBIRTH);
+        game.ChangeState(GameState.PLAY);
+        Run("wait 1.1");
+        Assert.Equal(79, game.currentTime);
+        game.ChangeState(GameState.DEATH);
+        Run("wait 1.6");
+        Assert.Equal(2, Find("Canvas").GetComponentsInChildren<Popup>().Length);
     }
 
     [Fact]
@@ -70,5 +77,8 @@ public class RuleTests : GameTest {
         Assert.Equal("Sport", TireTexture(car.gameObject));
         Assert.True(car.parts[0].upgradedGameObject.activeSelf);
         Assert.False(car.parts[1].upgradedGameObject.activeSelf);
+        car.parts[0].Reset();
+        Assert.True(car.parts[0].defaultGameObject.activeSelf);
+        Assert.False(car.parts[0].upgradedGameObject.activeSelf);
     }
 }
