@@ -27,7 +27,7 @@ public class CarCustomizable : MonoBehaviour {
     public bool locked = true;
     public int priceFactor = 1;
 
-    private float platformaY = 0.12f;
+    private float platformY = 0.12f;
 
     // Use this for initialization
     void Start() {
@@ -104,7 +104,7 @@ public class CarCustomizable : MonoBehaviour {
         // origin 0.5 and tire bottom 0.1 give 0.12 + 0.4 = 0.52. Without wheel holders, the
         // previous value is kept.
         if (wheelsTransform != null)
-            minimalY = platformaY + Mathf.Abs(transform.position.y - wheelsTransform[0].GetChild(0).GetComponent<MeshRenderer>().bounds.min.y);
+            minimalY = platformY + Mathf.Abs(transform.position.y - wheelsTransform[0].GetChild(0).GetComponent<MeshRenderer>().bounds.min.y);
     }
 
     // Event call when player preview new wheels

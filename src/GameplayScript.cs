@@ -26,7 +26,7 @@ public class GameplayScript : MonoBehaviour {
     /// <summary>
     /// Score added per combo step when a combo is cashed in; e.g. a combo of 4 adds 4 * 100 = 400.
     /// </summary>
-    private int comboMultiplayer = 100;
+    private int comboMultiplier = 100;
 
     [Header("State")]
     public GameState currentState;
@@ -265,18 +265,18 @@ public class GameplayScript : MonoBehaviour {
 
     // Add combo score to final score
     public void AddComboScore(int combo) {
-        currentScore += Mathf.RoundToInt(combo * comboMultiplayer);
+        currentScore += Mathf.RoundToInt(combo * comboMultiplier);
     }
 
     private void PausePlayerSound() {
-        foreach (AudioSource engineTrafic in player.gameObject.GetComponentsInChildren<AudioSource>()) {
-            engineTrafic.Pause();
+        foreach (AudioSource audioSource in player.gameObject.GetComponentsInChildren<AudioSource>()) {
+            audioSource.Pause();
         }
     }
 
     private void ResumePlayerSound() {
-        foreach (AudioSource engineTrafic in player.gameObject.GetComponentsInChildren<AudioSource>()) {
-            engineTrafic.UnPause();
+        foreach (AudioSource audioSource in player.gameObject.GetComponentsInChildren<AudioSource>()) {
+            audioSource.UnPause();
         }
     }
 

@@ -38,10 +38,10 @@ public class ScoreManager : MonoBehaviour {
 	/// <summary>
 	/// Succeeds when the balance equals the price, leaving 0 points. On false nothing is written.
 	/// </summary>
-	public static bool ClaimScore(int claimnScore){
+	public static bool ClaimScore(int score){
 		int oldScore = PlayerPrefsX.GetInt("playerScore");
-		if(oldScore >= claimnScore){
-			oldScore -= claimnScore;
+		if(oldScore >= score){
+			oldScore -= score;
 			PlayerPrefsX.SetInt("playerScore", oldScore);
 			return true;
 		}
