@@ -138,7 +138,7 @@ public class CarCustomizable : MonoBehaviour {
         // The old set loses its active flag before Setup marks the new one.
         wheels[currentWheelsIndex].active = false;
         foreach (Transform parent in wheelsTransform) {
-            foreach (Transform wheel in parent.transform) {
+            foreach (Transform wheel in parent) {
                 Destroy(wheel.gameObject);
             }
         }
@@ -146,7 +146,7 @@ public class CarCustomizable : MonoBehaviour {
 
     private void DeleteAllWheelsWithoutActive() {
         foreach (Transform parent in wheelsTransform) {
-            foreach (Transform wheel in parent.transform) {
+            foreach (Transform wheel in parent) {
                 Destroy(wheel.gameObject);
             }
         }

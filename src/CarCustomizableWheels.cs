@@ -30,11 +30,11 @@ public class CarCustomizableWheels
         // before tires[index]'s texture is set.
         foreach (Transform parent in wheelsTransform) {
             if (parent.gameObject.name.Contains("Wheel_FL") || parent.gameObject.name.Contains("Wheel_RL")) {
-                GameObject leftWheelClone = Object.Instantiate(GameConstructor.Instance.tirePrefabL, parent.position, parent.rotation) as GameObject;
+                GameObject leftWheelClone = Object.Instantiate(GameConstructor.Instance.tirePrefabL, parent.position, parent.rotation);
                 leftWheelClone.GetComponent<Renderer>().material.mainTexture = GameConstructor.Instance.tires[index].GetTexture();
                 leftWheelClone.transform.SetParent(parent);
             } else {
-                GameObject rightWheelClone = Object.Instantiate(GameConstructor.Instance.tirePrefabR, parent.position, parent.rotation) as GameObject;
+                GameObject rightWheelClone = Object.Instantiate(GameConstructor.Instance.tirePrefabR, parent.position, parent.rotation);
                 rightWheelClone.GetComponent<Renderer>().material.mainTexture = GameConstructor.Instance.tires[index].GetTexture();
                 rightWheelClone.transform.SetParent(parent);
             }

@@ -95,7 +95,7 @@ public class GameplayScript : MonoBehaviour {
     }
 
     private GameObject CreatePlayerCar(int index) {
-        return Instantiate(GameConstructor.Instance.playerCars[index], Vector3.zero, Quaternion.identity) as GameObject;
+        return Instantiate(GameConstructor.Instance.playerCars[index], Vector3.zero, Quaternion.identity);
     }
 
     /// <summary>
@@ -265,17 +265,17 @@ public class GameplayScript : MonoBehaviour {
 
     // Add combo score to final score
     public void AddComboScore(int combo) {
-        currentScore += Mathf.RoundToInt(combo * comboMultiplier);
+        currentScore += combo * comboMultiplier;
     }
 
     private void PausePlayerSound() {
-        foreach (AudioSource audioSource in player.gameObject.GetComponentsInChildren<AudioSource>()) {
+        foreach (AudioSource audioSource in player.GetComponentsInChildren<AudioSource>()) {
             audioSource.Pause();
         }
     }
 
     private void ResumePlayerSound() {
-        foreach (AudioSource audioSource in player.gameObject.GetComponentsInChildren<AudioSource>()) {
+        foreach (AudioSource audioSource in player.GetComponentsInChildren<AudioSource>()) {
             audioSource.UnPause();
         }
     }

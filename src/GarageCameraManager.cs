@@ -41,7 +41,7 @@ public class GarageCameraManager : MonoBehaviour {
             transform.position = Vector3.Slerp(transform.position, targetPosition, 2 * Time.deltaTime);
 
             // Rotation
-            Quaternion lookRotation = Quaternion.LookRotation((target.transform.position) - transform.position, Vector3.up);
+            Quaternion lookRotation = Quaternion.LookRotation(target.position - transform.position, Vector3.up);
             transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, 2 * Time.deltaTime);
         } else {
             // With no target the component disables itself, which turns MouseOrbit back on.

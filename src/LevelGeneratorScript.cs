@@ -57,11 +57,11 @@ public class LevelGeneratorScript : MonoBehaviour {
 
         for (int i = 1; i < count; i++) {
             GameObject clone = Instantiate(road, Vector3.forward * i * lengthRoad, Quaternion.identity);
-            clone.transform.parent = road.transform.parent.transform;
+            clone.transform.parent = road.transform.parent;
             listRoads.Add(clone);
 
             GameObject cloneGround = Instantiate(ground, new Vector3(0, -0.05f, i * lengthGround), Quaternion.identity);
-            cloneGround.transform.parent = ground.transform.parent.transform;
+            cloneGround.transform.parent = ground.transform.parent;
             listGrounds.Add(cloneGround);
         }
     }

@@ -27,7 +27,7 @@ public class LevelsManager : MonoBehaviour {
 
 		// One item per scene name; item i unlocks and starts sceneNames[i].
 		for (int i = 0; i < SingletonPrefab<GameConstructor>.Instance.sceneNames.Length; i++) {
-			GameObject level = Instantiate(levelPrefab) as GameObject;
+			GameObject level = Instantiate(levelPrefab);
 			level.GetComponent<LevelItemPrefab>().IndexLevel = i;
 			level.GetComponent<LevelItemPrefab>().LevelCustomizable = levelsInfo[i];
 			level.transform.SetParent(levelContainer.transform);

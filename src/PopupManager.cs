@@ -32,7 +32,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	/// Each Open method replaces currentPopup and leaves earlier popups alone.
 	/// </summary>
 	public void OpenBuyPopupDetail(CarCustomizable carCustomizable, BuyTypePopup type, int indexDetail, int price){
-		currentPopup = Instantiate(buyPopup) as GameObject;
+		currentPopup = Instantiate(buyPopup);
 		currentPopup.transform.Find("HeadlineText").gameObject.GetComponent<Text>().text = "Buy";
 		currentPopup.transform.Find("InfoText").gameObject.GetComponent<Text>().text = "You really want to \r\n bought ?";
 		currentPopup.transform.Find("BuyButton/TextBuyButton").gameObject.GetComponent<Text>().text = "Buy $" + price;
@@ -60,7 +60,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenBuyPopupLevel(LevelCustomizable levelCustomizable, int levelIndex){
-		currentPopup = Instantiate(buyPopup) as GameObject;
+		currentPopup = Instantiate(buyPopup);
 		currentPopup.transform.Find("HeadlineText").gameObject.GetComponent<Text>().text = "Unlock";
 		currentPopup.transform.Find("InfoText").gameObject.GetComponent<Text>().text = "You really want to \r\n unlock level?";
 		currentPopup.transform.Find("BuyButton/TextBuyButton").gameObject.GetComponent<Text>().text = "Watch video";
@@ -88,7 +88,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenFreeMoneyPopup(){
-		currentPopup = Instantiate(freeMoneyPopup) as GameObject;
+		currentPopup = Instantiate(freeMoneyPopup);
 		// Each tap schedules another 500-point reward 10 seconds later, whether or not the page
 		// was visited.
 		currentPopup.transform.Find("Buttons/FacebookButton").gameObject.GetComponent<AnimatedButton>().onClick.AddListener(() => {
@@ -108,13 +108,13 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenAddingMoneySuccessPopup(int addingMoney){
-		currentPopup = Instantiate(addingMoneySuccessPopup) as GameObject;
+		currentPopup = Instantiate(addingMoneySuccessPopup);
 		currentPopup.transform.Find("InfoText").gameObject.GetComponent<Text>().text = "In your account \r\n will be credited \r\n " + addingMoney + " points";
 		ShowPopup();
 	}
 
 	public void OpenNeedMoneyPopup(int price){
-		currentPopup = Instantiate(needMoneyPopup) as GameObject;
+		currentPopup = Instantiate(needMoneyPopup);
 		// Example: price 1200 with 800 points shows "You need 400".
 		int addMoney = price - PlayerPrefsX.GetInt("playerScore");
 		currentPopup.transform.Find("InfoText").gameObject.GetComponent<Text>().text = "You need "+ addMoney + "\r\n additional  points \r\n to purchase it. \r\n Watch video and get 500";
@@ -125,17 +125,17 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenFailedVideoLoadPopup(){
-		currentPopup = Instantiate(failedVideoLoadPopup) as GameObject;
+		currentPopup = Instantiate(failedVideoLoadPopup);
 		ShowPopup();
 	}
 
 	public void OpenSettingsPopup(){
-		currentPopup = Instantiate(settingsPopup) as GameObject;
+		currentPopup = Instantiate(settingsPopup);
 		ShowPopup();
 	}
 
 	public void OpenStartGamePopup(){
-		currentPopup = Instantiate(startGamePopup) as GameObject;
+		currentPopup = Instantiate(startGamePopup);
 		// The index is captured when the popup opens, so the Play button starts the level shown in
 		// the headline.
 		int indexLevel = PlayerPrefsX.GetInt("levelChoise");
@@ -147,7 +147,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenWinGamePopup(int score){
-		currentPopup = Instantiate(winGamePopup) as GameObject;
+		currentPopup = Instantiate(winGamePopup);
 		int indexLevel = PlayerPrefsX.GetInt("levelChoise");
 
 		currentPopup.transform.Find("Level/LevelText").gameObject.GetComponent<Text>().text = "Level " + (indexLevel + 1);
@@ -173,7 +173,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenSettingsInGamePopup(){
-		currentPopup = Instantiate(settingsInGamePopup) as GameObject;
+		currentPopup = Instantiate(settingsInGamePopup);
 		currentPopup.transform.Find("CloseButton").gameObject.GetComponent<Button>().onClick.AddListener(() => {
 			GameplayScript.Instance.ChangeState(GameState.PAUSE);
 		});
@@ -184,7 +184,7 @@ public class PopupManager : SingletonPrefab<PopupManager>
 	}
 
 	public void OpenPausePopup(){
-		currentPopup = Instantiate(pauseGamePopup) as GameObject;
+		currentPopup = Instantiate(pauseGamePopup);
 		int indexLevel = PlayerPrefsX.GetInt("levelChoise");
 		currentPopup.transform.Find("BottomButtons/GarageButton").gameObject.GetComponent<AnimatedButton>().onClick.AddListener(() => {
 			AdManager.Instance.ShowVideoRewarded();
