@@ -5,11 +5,11 @@ using CyneVik.GameConstructor;
 using TrafficRacer;
 using Xunit;
 
-/// <summary>One test per job of the game, J1 to J15.</summary>
+/// <summary>One test per job of the game.</summary>
 public class JobTests : GameTest {
 
     [Fact]
-    public void J1_MenuSetsDefaultsStartsTheGarageAndQuitsOnEscape() {
+    public void MenuSetsDefaultsStartsTheGarageAndQuitsOnEscape() {
         Assert.Equal(1, PlayerPrefsX.GetInt("music_on"));
         Assert.Equal(1, PlayerPrefsX.GetInt("sound_on"));
         Assert.True(PlayerPrefsX.GetBool("isTouchControl"));
@@ -20,7 +20,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J2_OneMusicManagerKeepsMenuMusicAndPicksGameMusicForADrive() {
+    public void OneMusicManagerKeepsMenuMusicAndPicksGameMusicForADrive() {
         BackgroundMusicManager music = BackgroundMusicManager.Instance;
         AudioSource source = music.GetComponent<AudioSource>();
         Run("load Garage", "wait 0.02");
@@ -36,7 +36,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J3_SettingsTogglesAndMenuStoreControlAndPushNotification() {
+    public void SettingsTogglesAndMenuStoreControlAndPushNotification() {
         Run("click Canvas/SettingsButton", "click Canvas/SettingsPopup(Clone)/ControlType/ControlTiltButton", "click Canvas/SettingsPopup(Clone)/PushNotification");
         Assert.False(PlayerPrefsX.GetBool("isTouchControl"));
         Assert.False(PlayerPrefsX.GetBool("enabledPushNotification", true));
@@ -48,7 +48,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J4_WalletStartsAtZeroAndShowsWhatIsAdded() {
+    public void WalletStartsAtZeroAndShowsWhatIsAdded() {
         Run("load Garage", "wait 0.02");
         Assert.Equal("0", Text("Canvas/ScoreText"));
         ScoreManager.AddScore(70);
@@ -57,7 +57,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J5_BuyingChargesAppliesAndSavesOnlyWithEnoughPoints() {
+    public void BuyingChargesAppliesAndSavesOnlyWithEnoughPoints() {
         PlayerPrefsX.SetInt("playerScore", 200);
         Run("load Garage", "wait 0.1");
         CarCustomizable car = Find("Car").GetComponent<CarCustomizable>();
@@ -75,7 +75,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J6_CameraEasesToAPartViewAndGivesMouseOrbitBack() {
+    public void CameraEasesToAPartViewAndGivesMouseOrbitBack() {
         Run("load Garage", "wait 0.02", "call Camera GarageCameraManager.Target Hood", "wait 1");
         Transform camera = Find("Camera").transform;
         Assert.False(camera.GetComponent<MouseOrbit>().enabled);
@@ -85,7 +85,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J7_GarageResetsTimeCreatesTheWalletAndEscapesToTheMenu() {
+    public void GarageResetsTimeCreatesTheWalletAndEscapesToTheMenu() {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 0;
         Run("load Garage", "wait 0.02");
@@ -97,7 +97,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J8_LockedLevelUnlocksAfterTheVideoAndAnOpenOneStarts() {
+    public void LockedLevelUnlocksAfterTheVideoAndAnOpenOneStarts() {
         Run("load Garage", "wait 0.1", "click Canvas/Levels/LevelItem(Clone)[1]");
         AdManager.Instance.videoReady = true;
         Run("click Canvas/BuyPopup(Clone)/BuyButton");
@@ -110,7 +110,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J9_LoadingScreenDrawsProgressThenLoadsLevel1() {
+    public void LoadingScreenDrawsProgressThenLoadsLevel1() {
         Run("load Loading", "wait 0.5");
         Assert.Matches(@"^Loading\.\.\. [3-5]\d%$", GUI.labels.Single());
         Run("wait 0.6");
@@ -118,7 +118,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J10_DriveUsesTheBoughtCarAndCreditsTheResult() {
+    public void DriveUsesTheBoughtCarAndCreditsTheResult() {
         PlayerPrefsX.SetInt("playerScore", 300);
         Run("load Garage", "wait 0.1");
         Buy("Color 2 100");
@@ -141,7 +141,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J11_PauseHidesTheHudStopsTheCarAndResumes() {
+    public void PauseHidesTheHudStopsTheCarAndResumes() {
         Run("load Level1", "wait 0.1", "click Canvas/PauseButton");
         GameplayScript game = GameplayScript.Instance;
         Assert.Equal(GameState.PAUSE, game.currentState);
@@ -156,7 +156,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J12_RoadTileMovesAheadAndFallingBehindEndsTheDrive() {
+    public void RoadTileMovesAheadAndFallingBehindEndsTheDrive() {
         Run("load Level1", "wait 0.1");
         Transform player = GameplayScript.Instance.player.transform;
         player.position = new Vector3(0, 0, 51);
@@ -168,7 +168,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J13_TrafficAppearsAheadAndIsRemovedOnceLeftBehind() {
+    public void TrafficAppearsAheadAndIsRemovedOnceLeftBehind() {
         Run("load Level1", "wait 2.1");
         Transform player = GameplayScript.Instance.player.transform;
         Transform traffic = Find("Traffic/Emitter").transform.GetChild(0);
@@ -179,7 +179,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J14_FreePointsFromSharingAndRewardedVideos() {
+    public void FreePointsFromSharingAndRewardedVideos() {
         Run("load Garage", "wait 0.1", "click Canvas/FreeMoneyButton", "click Canvas/FreeMoneyPopup(Clone)/Buttons/FacebookButton", "wait 9.9");
         Assert.Equal(0, Score());
         Run("wait 0.2");
@@ -195,7 +195,7 @@ public class JobTests : GameTest {
     }
 
     [Fact]
-    public void J15_UtilsBoundsBase64AndRandomHelpers() {
+    public void UtilsBoundsBase64AndRandomHelpers() {
         GameObject parent = new GameObject("Parent");
         foreach (float x in new[] { 0f, 4f }) {
             GameObject child = new GameObject("Child");
